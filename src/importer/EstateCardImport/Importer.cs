@@ -355,15 +355,15 @@ namespace EstateCardImport
                 return null;
 
             string ret;
-            if (cell.CellType == CellType.NUMERIC)
+            if (cell.CellType == CellType.Numeric)
                 ret = cell.NumericCellValue.ToString();
-            else if (cell.CellType == CellType.BOOLEAN)
+            else if (cell.CellType == CellType.Boolean)
                 ret = cell.BooleanCellValue ? "1" : "0";
-            else if (cell.CellType == CellType.ERROR ||
-                    cell.CellType == CellType.BLANK ||
-                    cell.CellType == CellType._NONE)
+            else if (cell.CellType == CellType.Error ||
+                    cell.CellType == CellType.Blank ||
+                    cell.CellType == CellType.Unknown)
                     ret = "";
-            else if (cell.CellType == CellType.FORMULA)
+            else if (cell.CellType == CellType.Formula)
                 ret = cell.NumericCellValue.ToString();
             else
                 ret = cell.StringCellValue.Trim();
@@ -382,7 +382,7 @@ namespace EstateCardImport
             if (string.IsNullOrEmpty(strDate)) 
                 return null;
 
-            if (cell.CellType == CellType.NUMERIC)
+            if (cell.CellType == CellType.Numeric)
                 return cell.DateCellValue;
 
             DateTime res;

@@ -8,6 +8,7 @@ using NLog;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using NPOI.XSSF.UserModel;
+using BorderStyle = NPOI.SS.UserModel.BorderStyle;
 
 namespace EstateCardImport
 {

@@ -1,0 +1,237 @@
+using System;
+using System.Data;
+
+namespace EstateCardImport
+{
+    /// <summary>
+    /// Типизированный набор данных для сопоставления кодов счетов типам объектов учета
+    /// </summary>
+    public class CodesDS : DataSet
+    {
+        #region Конструкторы
+        public CodesDS()
+        {
+            DataSetName = "CodesDS";
+            Tables.Add(Codes = new CodesDataTable());
+            Tables.Add(EstateTypes = new EstateTypesDataTable());
+            Tables.Add(SubTypes = new SubTypesDataTable());
+            Tables.Add(Movies = new MoviesDataTable());
+        }
+        #endregion
+        #region Таблицы
+        /// <summary>
+        /// Коды счетов из загружаемого файла
+        /// </summary>
+        public CodesDataTable Codes { get; private set; }
+
+        /// <summary>
+        /// Типы объектов учета
+        /// </summary>
+        public EstateTypesDataTable EstateTypes { get; private set; }
+
+        /// <summary>
+        /// Виды объектов
+        /// </summary>
+        public SubTypesDataTable SubTypes { get; private set; }
+
+        /// <summary>
+        /// Типы движения имущества
+        /// </summary>
+        public MoviesDataTable Movies { get; private set; }
+        #endregion
+        #region Типизированная таблица
+        /// <summary>
+        /// Таблица, строки которой имеют тип <typeparamref name="TRow"/>
+        /// </summary>
+        public abstract class TypedTable<TRow> : DataTable where TRow : DataRow
+        {
+            private readonly Func<DataRowBuilder, TRow> _newRow;
+
+            protected TypedTable(string name, Func<DataRowBuilder, TRow> newRow, params DataColumn[] columns)
+                : base(name)
+            {
+                _newRow = newRow;
+                Columns.AddRange(columns);
+            }
+
+            protected override Type GetRowType()
+            {
+                return typeof(TRow);
+            }
+
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
+            {
+                return _newRow(builder);
+            }
+        }
+
+        /// <summary>
+        /// Строка справочника: идентификатор и наименование
+        /// </summary>
+        public abstract class LookupRow<TID> : DataRow
+        {
+            protected LookupRow(DataRowBuilder builder) : base(builder) { }
+
+            public TID ID
+            {
+                get { return (TID)this["ID"]; }
+                set { this["ID"] = value; }
+            }
+
+            public string Name
+            {
+                get { return (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+        }
+        #endregion
+        #region Codes
+        public class CodesDataTable : TypedTable<CodesRow>
+        {
+            public CodesDataTable()
+                : base("Codes", b => new CodesRow(b),
+                    new DataColumn("Code", typeof(string)),
+                    new DataColumn("Name", typeof(string)),
+                    new DataColumn("TypeID", typeof(int)),
+                    new DataColumn("IsValuable", typeof(bool)),
+                    new DataColumn("SubTypeID", typeof(string)),
+                    new DataColumn("DoLoad", typeof(bool)),
+                    new DataColumn("MoveID", typeof(string)))
+            {
+            }
+
+            public CodesRow NewCodesRow()
+            {
+                return (CodesRow)NewRow();
+            }
+
+            public void AddCodesRow(CodesRow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class CodesRow : DataRow
+        {
+            internal CodesRow(DataRowBuilder builder) : base(builder) { }
+
+            public string Code
+            {
+                get { return (string)this["Code"]; }
+                set { this["Code"] = value; }
+            }
+
+            public string Name
+            {
+                get { return (string)this["Name"]; }
+                set { this["Name"] = value; }
+            }
+
+            public int TypeID
+            {
+                get { return (int)this["TypeID"]; }
+                set { this["TypeID"] = value; }
+            }
+
+            public bool IsValuable
+            {
+                get { return (bool)this["IsValuable"]; }
+                set { this["IsValuable"] = value; }
+            }
+
+            public string SubTypeID
+            {
+                get { return (string)this["SubTypeID"]; }
+                set { this["SubTypeID"] = value; }
+            }
+
+            public bool DoLoad
+            {
+                get { return (bool)this["DoLoad"]; }
+                set { this["DoLoad"] = value; }
+            }
+
+            public string MoveID
+            {
+                get { return (string)this["MoveID"]; }
+                set { this["MoveID"] = value; }
+            }
+        }
+        #endregion
+        #region EstateTypes
+        public class EstateTypesDataTable : TypedTable<EstateTypesRow>
+        {
+            public EstateTypesDataTable()
+                : base("EstateTypes", b => new EstateTypesRow(b),
+                    new DataColumn("ID", typeof(int)), new DataColumn("Name", typeof(string)))
+            {
+            }
+
+            public EstateTypesRow NewEstateTypesRow()
+            {
+                return (EstateTypesRow)NewRow();
+            }
+
+            public void AddEstateTypesRow(EstateTypesRow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class EstateTypesRow : LookupRow<int>
+        {
+            internal EstateTypesRow(DataRowBuilder builder) : base(builder) { }
+        }
+        #endregion
+        #region SubTypes
+        public class SubTypesDataTable : TypedTable<SubTypesRow>
+        {
+            public SubTypesDataTable()
+                : base("SubTypes", b => new SubTypesRow(b),
+                    new DataColumn("ID", typeof(string)), new DataColumn("Name", typeof(string)))
+            {
+            }
+
+            public SubTypesRow NewSubTypesRow()
+            {
+                return (SubTypesRow)NewRow();
+            }
+
+            public void AddSubTypesRow(SubTypesRow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class SubTypesRow : LookupRow<string>
+        {
+            internal SubTypesRow(DataRowBuilder builder) : base(builder) { }
+        }
+        #endregion
+        #region Movies
+        public class MoviesDataTable : TypedTable<MoviesRow>
+        {
+            public MoviesDataTable()
+                : base("Movies", b => new MoviesRow(b),
+                    new DataColumn("ID", typeof(string)), new DataColumn("Name", typeof(string)))
+            {
+            }
+
+            public MoviesRow NewMoviesRow()
+            {
+                return (MoviesRow)NewRow();
+            }
+
+            public void AddMoviesRow(MoviesRow row)
+            {
+                Rows.Add(row);
+            }
+        }
+
+        public class MoviesRow : LookupRow<string>
+        {
+            internal MoviesRow(DataRowBuilder builder) : base(builder) { }
+        }
+        #endregion
+    }
+}
