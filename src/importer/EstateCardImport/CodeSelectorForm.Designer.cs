@@ -22,6 +22,7 @@ namespace EstateCardImport
             this.DoLoad = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.IsValuable = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.codesBindingSource = new System.Windows.Forms.BindingSource(this.components);
+            this.codesDS = new EstateCardImport.CodesDS();
             this.lblType = new System.Windows.Forms.Label();
             this.cbType = new System.Windows.Forms.ComboBox();
             this.lblSubType = new System.Windows.Forms.Label();
@@ -34,6 +35,7 @@ namespace EstateCardImport
             this.btnCancel = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dgvCodes)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.codesBindingSource)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.codesDS)).BeginInit();
             this.SuspendLayout();
             // 
             // dgvCodes
@@ -91,6 +93,11 @@ namespace EstateCardImport
             // codesBindingSource
             // 
             this.codesBindingSource.DataMember = "Codes";
+            this.codesBindingSource.DataSource = this.codesDS;
+            // 
+            // codesDS
+            // 
+            this.codesDS.DataSetName = "CodesDS";
             // 
             // lblType
             // 
@@ -216,6 +223,7 @@ namespace EstateCardImport
             this.Load += new System.EventHandler(this.CodeSelectorForm_Load);
             ((System.ComponentModel.ISupportInitialize)(this.dgvCodes)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.codesBindingSource)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.codesDS)).EndInit();
             this.ResumeLayout(false);
         }
 
