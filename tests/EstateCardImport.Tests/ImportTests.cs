@@ -11,7 +11,7 @@ namespace EstateCardImport.Tests
 {
     public class ImportTests
     {
-        private const string Cards = @"<meta>
+        internal const string Cards = @"<meta>
   <Buildings>
     <Building><OID>b1</OID><InventaryNo>INV-1</InventaryNo><Name>Стол</Name><Move/><Reason/><ChangeReason/></Building>
   </Buildings>

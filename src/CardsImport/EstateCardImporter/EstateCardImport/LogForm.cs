@@ -28,6 +28,7 @@ namespace EstateCardImport
             foreach(DataGridViewColumn col in dgvLogs.Columns)
                 col.HeaderText = logDS.Logs.Columns[col.DataPropertyName].Caption;
             logsBindingSource.DataSource = logDS;
+            dgvLogs.AutoResizeColumns();
         }
 
         private void dgvLogs_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e) {
