@@ -86,6 +86,9 @@ namespace EstateCardImport
         }
         #endregion
         #region Codes
+        /// <summary>
+        /// Таблица кодов счетов
+        /// </summary>
         public class CodesDataTable : TypedTable<CodesRow>
         {
             public CodesDataTable()
@@ -111,6 +114,9 @@ namespace EstateCardImport
             }
         }
 
+        /// <summary>
+        /// Строка кода счета: тип, вид, движение и необходимость загрузки
+        /// </summary>
         public class CodesRow : DataRow
         {
             internal CodesRow(DataRowBuilder builder) : base(builder) { }
@@ -159,6 +165,9 @@ namespace EstateCardImport
         }
         #endregion
         #region EstateTypes
+        /// <summary>
+        /// Таблица типов объектов учета
+        /// </summary>
         public class EstateTypesDataTable : TypedTable<EstateTypesRow>
         {
             public EstateTypesDataTable()
@@ -178,12 +187,18 @@ namespace EstateCardImport
             }
         }
 
+        /// <summary>
+        /// Тип объекта учета
+        /// </summary>
         public class EstateTypesRow : LookupRow<int>
         {
             internal EstateTypesRow(DataRowBuilder builder) : base(builder) { }
         }
         #endregion
         #region SubTypes
+        /// <summary>
+        /// Таблица видов объектов
+        /// </summary>
         public class SubTypesDataTable : TypedTable<SubTypesRow>
         {
             public SubTypesDataTable()
@@ -203,12 +218,18 @@ namespace EstateCardImport
             }
         }
 
+        /// <summary>
+        /// Вид объекта
+        /// </summary>
         public class SubTypesRow : LookupRow<string>
         {
             internal SubTypesRow(DataRowBuilder builder) : base(builder) { }
         }
         #endregion
         #region Movies
+        /// <summary>
+        /// Таблица типов движения имущества
+        /// </summary>
         public class MoviesDataTable : TypedTable<MoviesRow>
         {
             public MoviesDataTable()
@@ -228,6 +249,9 @@ namespace EstateCardImport
             }
         }
 
+        /// <summary>
+        /// Тип движения имущества
+        /// </summary>
         public class MoviesRow : LookupRow<string>
         {
             internal MoviesRow(DataRowBuilder builder) : base(builder) { }
