@@ -54,7 +54,7 @@ namespace EstateCardImport.Tests
                     Row(1, "INV-1", "Стол", "Принятие к учету", "Приказ 1", petitionNo: "15", petitionDate: "01.02.2026"),
                     new object[] { "Итого по счету 101.34" },
                     Inventory,
-                    Row(2, "INV-2", "Шкаф", "Принятие к учету", "Приказ 2"));
+                    Row(2, "=\"INV-\"&2", "Шкаф", "Принятие к учету", "Приказ 2"));
 
                 Assert.True(ws.Import("Purchase"));
 

@@ -50,7 +50,8 @@ namespace EstateCardImport.Tests
         }
 
         /// <summary>
-        /// Записывает ведомость на дату <paramref name="date"/>: строка из одной ячейки - группа счета, иначе строка объекта
+        /// Записывает ведомость на дату <paramref name="date"/>: строка из одной ячейки - группа счета, иначе строка объекта;
+        /// значение, начинающееся с "=", - формула
         /// </summary>
         public static void WriteStatement(string path, string date, params object[][] rows)
         {
@@ -69,11 +70,14 @@ namespace EstateCardImport.Tests
                 {
                     if (rows[i][c] is double)
                         row.CreateCell(Columns[c]).SetCellValue((double)rows[i][c]);
+                    else if (((string)rows[i][c]).StartsWith("="))
+                        row.CreateCell(Columns[c]).SetCellFormula(((string)rows[i][c]).Substring(1));
                     else
                         row.CreateCell(Columns[c]).SetCellValue((string)rows[i][c]);
                 }
             }
             sheet.CreateRow(13 + rows.Length).CreateCell(0).SetCellValue("Итого");
+            book.GetCreationHelper().CreateFormulaEvaluator().EvaluateAll();
             using (FileStream fs = File.Create(path))
                 book.Write(fs);
         }

@@ -364,7 +364,8 @@ namespace EstateCardImport
                     cell.CellType == CellType.Unknown)
                     ret = "";
             else if (cell.CellType == CellType.Formula)
-                ret = cell.NumericCellValue.ToString();
+                ret = cell.CachedFormulaResultType == CellType.String ?
+                    cell.StringCellValue.Trim() : cell.NumericCellValue.ToString();
             else
                 ret = cell.StringCellValue.Trim();
             return ret;
