@@ -192,15 +192,15 @@ namespace EstateCardImport
                 // сама уже импорт строки
                 try
                 {
-                    ObjectInfo x = ParseRow(row, curType);
+                    ObjectInfo info = ParseRow(row, curType);
 
-                    x.Code = code;
+                    info.Code = code;
 
-                    x.Type = curType.ObjType;
-                    x.IsValuable = curType.IsValuable;
-                    x.SubTypeID = curType.SubTypeID;
+                    info.Type = curType.ObjType;
+                    info.IsValuable = curType.IsValuable;
+                    info.SubTypeID = curType.SubTypeID;
 
-                    _writer.WriteRowInfo(x);
+                    _writer.WriteRowInfo(info);
                 }
                 catch (Exception ex)
                 {
@@ -309,9 +309,9 @@ namespace EstateCardImport
 
             ret.Date = GetDateValue(row.GetCell(11));
 
-            string containsStr = GetStringValue(row.GetCell(20));
-            if (!string.IsNullOrEmpty(containsStr))
-                ret.BalanceCost = GetDecimal(containsStr);
+            string balanceStr = GetStringValue(row.GetCell(20));
+            if (!string.IsNullOrEmpty(balanceStr))
+                ret.BalanceCost = GetDecimal(balanceStr);
             string amortStr = GetStringValue(row.GetCell(24));
             if (!string.IsNullOrEmpty(amortStr))
                 ret.AmortCost = GetDecimal(amortStr);
@@ -333,7 +333,7 @@ namespace EstateCardImport
                 switch (this._importCardType)
                 {                    
                     case ImportCardType.Default:
-                        ret.Move = (int)curType.Value.MoveType == 0 ? 
+                        ret.Move = curType.Value.MoveType == MoveType.None ? 
                             "" : ((int)curType.Value.MoveType).ToString();
                         break;                    
                 }            
