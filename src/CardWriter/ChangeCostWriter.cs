@@ -62,7 +62,7 @@ namespace EstateCardImport
 		/// <param name="info">Информация о стоимости объекта</param>
 		private void WriteCostOnDate(ObjectInfo info, XmlNode @object)
 		{
-			string ObjectID = @object.SelectSingleNode("OID").InnerText;
+			string objectID = @object.SelectSingleNode("OID").InnerText;
 			DateTime importDate = _options.BalanceDate;
 
 			XmlElement root = @object["EstateCostOnDates"];
@@ -75,7 +75,7 @@ namespace EstateCardImport
 			XmlNode thisCost = FindEstateCostOnDate(@object, importDate);
 			if (thisCost == null)
 			{
-				thisCost = CreateCostOnDate(info, ObjectID, @object);
+				thisCost = CreateCostOnDate(info, objectID, @object);
 				root.AppendChild(thisCost);
 			}
 			else

@@ -143,7 +143,7 @@ namespace EstateCardImport
 		}
 
 		/// <summary>
-		/// Запись информации квартиры
+		/// Запись информации помещения
 		/// </summary>
 		/// <param name="info">Запись для записи в файл</param>
 		protected override void WriteApartmentInfo(ObjectInfo info)
@@ -164,7 +164,7 @@ namespace EstateCardImport
 		}
 		
 		/// <summary>
-		/// Запись информации сарая
+		/// Запись информации сооружения
 		/// </summary>
 		/// <param name="info">Запись для записи в файл</param>
 		protected override void WriteBarnInfo(ObjectInfo info)
