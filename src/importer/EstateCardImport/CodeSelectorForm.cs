@@ -33,7 +33,7 @@ namespace EstateCardImport
             codesBindingSource.DataSource = codesDS;
             BindLookup(cbType, codesDS.EstateTypes, "TypeID");
             BindLookup(cbSubType, codesDS.SubTypes, "SubTypeID");
-            BindLookup(cbMove, codesDS.Movies, "MoveID");
+            BindLookup(cbMove, codesDS.MoveTypes, "MoveID");
             dtpBalanceDate.Value = Options.BalanceDate;
         }
 

@@ -15,7 +15,7 @@ namespace EstateCardImport
             Tables.Add(Codes = new CodesDataTable());
             Tables.Add(EstateTypes = new EstateTypesDataTable());
             Tables.Add(SubTypes = new SubTypesDataTable());
-            Tables.Add(Movies = new MoviesDataTable());
+            Tables.Add(MoveTypes = new MoveTypesDataTable());
         }
         #endregion
         #region Таблицы
@@ -37,7 +37,7 @@ namespace EstateCardImport
         /// <summary>
         /// Типы движения имущества
         /// </summary>
-        public MoviesDataTable Movies { get; private set; }
+        public MoveTypesDataTable MoveTypes { get; private set; }
         #endregion
         #region Типизированная таблица
         /// <summary>
@@ -226,24 +226,24 @@ namespace EstateCardImport
             internal SubTypesRow(DataRowBuilder builder) : base(builder) { }
         }
         #endregion
-        #region Movies
+        #region MoveTypes
         /// <summary>
         /// Таблица типов движения имущества
         /// </summary>
-        public class MoviesDataTable : TypedTable<MoviesRow>
+        public class MoveTypesDataTable : TypedTable<MoveTypesRow>
         {
-            public MoviesDataTable()
-                : base("Movies", b => new MoviesRow(b),
+            public MoveTypesDataTable()
+                : base("MoveTypes", b => new MoveTypesRow(b),
                     new DataColumn("ID", typeof(string)), new DataColumn("Name", typeof(string)))
             {
             }
 
-            public MoviesRow NewMoviesRow()
+            public MoveTypesRow NewMoveTypesRow()
             {
-                return (MoviesRow)NewRow();
+                return (MoveTypesRow)NewRow();
             }
 
-            public void AddMoviesRow(MoviesRow row)
+            public void AddMoveTypesRow(MoveTypesRow row)
             {
                 Rows.Add(row);
             }
@@ -252,9 +252,9 @@ namespace EstateCardImport
         /// <summary>
         /// Тип движения имущества
         /// </summary>
-        public class MoviesRow : LookupRow<string>
+        public class MoveTypesRow : LookupRow<string>
         {
-            internal MoviesRow(DataRowBuilder builder) : base(builder) { }
+            internal MoveTypesRow(DataRowBuilder builder) : base(builder) { }
         }
         #endregion
     }

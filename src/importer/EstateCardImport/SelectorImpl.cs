@@ -90,26 +90,26 @@ namespace EstateCardImport
             row.Name = "Ценные бумаги";
             _ds.SubTypes.AddSubTypesRow(row);
 
-            CodesDS.MoviesRow mt = _ds.Movies.NewMoviesRow();
+            CodesDS.MoveTypesRow mt = _ds.MoveTypes.NewMoveTypesRow();
             mt.ID = "";
             mt.Name = "отсутствует";
-            _ds.Movies.AddMoviesRow(mt);
-            mt = _ds.Movies.NewMoviesRow();
+            _ds.MoveTypes.AddMoveTypesRow(mt);
+            mt = _ds.MoveTypes.NewMoveTypesRow();
             mt.ID = "1";
             mt.Name = "предполагается принятие на баланс";
-            _ds.Movies.AddMoviesRow(mt);
-            mt = _ds.Movies.NewMoviesRow();
+            _ds.MoveTypes.AddMoveTypesRow(mt);
+            mt = _ds.MoveTypes.NewMoveTypesRow();
             mt.ID = "2";
             mt.Name = "предполагается снятие с баланса";
-            _ds.Movies.AddMoviesRow(mt);
-            mt = _ds.Movies.NewMoviesRow();
+            _ds.MoveTypes.AddMoveTypesRow(mt);
+            mt = _ds.MoveTypes.NewMoveTypesRow();
             mt.ID = "3";
             mt.Name = "предполагается передача на баланс в другую организацию";
-            _ds.Movies.AddMoviesRow(mt);
-            mt = _ds.Movies.NewMoviesRow();
+            _ds.MoveTypes.AddMoveTypesRow(mt);
+            mt = _ds.MoveTypes.NewMoveTypesRow();
             mt.ID = "4";
             mt.Name = "предполагается списание";
-            _ds.Movies.AddMoviesRow(mt);
+            _ds.MoveTypes.AddMoveTypesRow(mt);
         }
     }
 }
