@@ -13,7 +13,7 @@ namespace EstateCardImport
                 CodesDS.CodesRow row = _ds.Codes.NewCodesRow();
                 row.Code = Importer.GetObjectCode(item);
                 row.Name = Importer.GetObjectDescription(item);
-                row.TypeID = 5;
+                row.TypeID = (int)ObjectType.Stuff;
                 row.IsValuable = false;
                 row.SubTypeID = "000300521F11";
                 row.DoLoad = true;
